@@ -1,0 +1,4 @@
+public interface IBulletBase
+{
+    public void BulletHit();
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class SpotScript : MonoBehaviour
+{
+    /// <summary>
+    /// Counts towers overlapping the spot; only the first gets the snap position.
+    /// </summary>
+    int isEmptyCounter = 0;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    private void OnTriggerEnter2D(Collider2D collider)
+    {
+        // Only the tower's drag polygon on layer 10 counts, not its range collider.
+        if (collider.GetType() == typeof(PolygonCollider2D) && collider.gameObject.layer == 10)
+        {
+            if (isEmptyCounter == 0)
+            {
+                collider.GetComponent<TowerBase>().OnDropSnap = transform.position;
+            }
+            isEmptyCounter++;
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collider)
+    {
+        if (collider.GetType() == typeof(PolygonCollider2D) && collider.gameObject.layer == 10)
+        {
+            isEmptyCounter--;
+            // Leaving clears the snap even if another spot also set it.
+            collider.GetComponent<TowerBase>().OnDropSnap = null;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public enum eMinigamePlayed : byte
+{
+    UNPLAYED,
+    WON,
+    LOST
+}
