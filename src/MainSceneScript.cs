@@ -205,7 +205,7 @@ public class MainSceneScript : MonoBehaviour
     /// </summary>
     private void DoWinAction()
     {
-        if (SceneSharedData.CurrentBoss == eBossRound.EMPTY)
+        if (SceneSharedData.CurrentBoss == eBossRound.Alan)
         {
             SceneSharedData.CurrentBoss = eBossRound.Bob;
             SceneSharedData.CurrentBossHealth = SceneSharedData.BossHealths[eBossRound.Bob];
@@ -345,7 +345,7 @@ public class MainSceneScript : MonoBehaviour
         // double.
         var damageBuff = SceneSharedData.DamageBuff == eBuffState.DEBUFFED
             ? 0.5f
-            : (SceneSharedData.DamageBuff == eBuffState.NEUTRAL ? 1f : 2f);
+            : (SceneSharedData.DamageBuff == eBuffState.NONE ? 1f : 2f);
         print(SceneSharedData.DamageBuff);
         // Rounds up, so a debuffed hit of 3 still deals 2 (1.5 becomes 2), and a hit above zero
         // never drops to zero.

@@ -1,0 +1,7 @@
+/// <summary>Builder of a scene that is not made yet: it loads empty.</summary>
+public static class TutorialScene
+{
+    public static void Build()
+    {
+    }
+}
