@@ -112,7 +112,7 @@ namespace UnityEngine
         static float Degrees(double radians)
         {
             double d = radians * 180 / Math.PI % 360;
-            return (float)(d < 0 ? d + 360 : d);
+            return (float)(d < 0 ? d + 360 : d + 0);
         }
 
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
@@ -125,7 +125,8 @@ namespace UnityEngine
             {
                 if (dot > 0)
                     return identity;
-                axis = Vector3.Cross(from, Vector3.forward);
+                // Half a turn round the part of the z axis square to the direction, so a 2D turn stays in the plane.
+                axis = Vector3.Cross(Vector3.Cross(from, Vector3.forward), from);
                 if (axis.magnitude < 1e-6f)
                     axis = Vector3.Cross(from, new Vector3(1, 0, 0));
                 return AxisAngle(axis, 180);
