@@ -30,7 +30,6 @@ public static class Commands
         Engine.SceneLoaded += PrintScene;
         pressed = false;
         Engine.Mouse(pointer, pressed);
-        Engine.Frame();
         Engine.Load(scene);
     }
 
@@ -45,7 +44,9 @@ public static class Commands
             switch (words.Length > 0 ? words[0] : "")
             {
                 case "wait" when words.Length == 2:
-                    Engine.Run(Number(words[1]));
+                    // Frames are 1/60 s each.
+                    for (int i = (int)Math.Round(Number(words[1]) * 60); i > 0; i--)
+                        Engine.Frame();
                     return "";
                 case "move" when words.Length == 3:
                     pointer = Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
