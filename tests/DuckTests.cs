@@ -56,10 +56,7 @@ public class DuckTests
         Assert.Equal(total, spawns.Count);
         Assert.All(spawns.Skip(1).Zip(spawns), p => Assert.InRange(p.First - p.Second, 0.4f, 3.6f));
         Assert.InRange(time - spawns.Last(), 0, 2.8f);
-        Assert.Equal(eMinigamePlayed.LOST, SceneSharedData.LastMinigameResult);
-        Assert.Contains("Fade 0.00 0.00\n", Game.Do("wait 2.3", "show"));
-        Game.Do("wait 0.3");
-        Assert.Equal(2, Game.Scene);
+        Game.ReturnsToTheBoss(eMinigamePlayed.LOST, "2.3");
     }
 
     [Fact]
@@ -85,10 +82,7 @@ public class DuckTests
         }
         Assert.Contains("text=\"You won\"\n", s);
         Assert.True(400 * hits >= int.Parse(needed));
-        Assert.Equal(eMinigamePlayed.WON, SceneSharedData.LastMinigameResult);
-        Assert.Contains("Fade 0.00 0.00\n", Game.Do("wait 2.3", "show"));
-        Game.Do("wait 0.3");
-        Assert.Equal(2, Game.Scene);
+        Game.ReturnsToTheBoss(eMinigamePlayed.WON, "2.3");
     }
 
     [Fact]

@@ -21,5 +21,15 @@ public static class Game
         return output;
     }
 
+    /// <summary>Checks the minigame's result, the fade-out after <paramref name="wait"/> seconds, then the load of scene 2.</summary>
+    public static void ReturnsToTheBoss(eMinigamePlayed result, string wait)
+    {
+        Assert.Equal(result, SceneSharedData.LastMinigameResult);
+        Assert.Contains("Fade 0.00 0.00\n", Do($"wait {wait}", "show"));
+        Assert.NotEqual(2, Scene);
+        Do("wait 0.3");
+        Assert.Equal(2, Scene);
+    }
+
     public static int Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
 }

@@ -61,11 +61,7 @@ public class PuzzleTests
         var shown = Game.Do("wait 2", "show");
         Assert.Contains("YouWonText 0.00 -0.50 text=\"Picture complete\"\n", shown);
         Assert.Contains("YouLostText 0.00 -0.50 text=\"Time is up\" hidden", shown);
-        Assert.Equal(eMinigamePlayed.WON, SceneSharedData.LastMinigameResult);
-        Assert.DoesNotContain("Fade 0.00 0.00 hidden", Game.Do("wait 1.3", "show"));
-        Assert.Equal(4, Game.Scene);
-        Game.Do("wait 0.3");
-        Assert.Equal(2, Game.Scene);
+        Game.ReturnsToTheBoss(eMinigamePlayed.WON, "1.3");
     }
 
     [Fact]
@@ -76,10 +72,7 @@ public class PuzzleTests
         Assert.Contains("text=\"0\"", shown);
         Assert.Contains("YouLostText 0.00 -0.50 text=\"Time is up\"\n", shown);
         Assert.Contains("YouWonText 0.00 -0.50 text=\"Picture complete\" hidden", shown);
-        Assert.Equal(eMinigamePlayed.LOST, SceneSharedData.LastMinigameResult);
-        Assert.DoesNotContain("Fade 0.00 0.00 hidden", Game.Do("wait 1.3", "show"));
-        Game.Do("wait 0.3");
-        Assert.Equal(2, Game.Scene);
+        Game.ReturnsToTheBoss(eMinigamePlayed.LOST, "1.3");
     }
 
     [Fact]
