@@ -96,6 +96,9 @@ public static class Commands
             var drawn = sprite?.sprite ?? (graphic as Image)?.sprite;
             if (drawn != null)
                 text.Append($" sprite={drawn.name}");
+            var slider = go.GetComponent<Slider>();
+            if (slider != null)
+                text.Append($" value={Number2(slider.value)}");
             if (sprite != null && (!sprite.enabled || sprite.color.a <= 0) || graphic != null && (!graphic.enabled || graphic.color.a <= 0))
                 text.Append(" hidden");
             text.Append('\n');
