@@ -81,9 +81,10 @@ public class DuckScript : MonoBehaviour
 
     void OnBecameInvisible()
     {
-        // The last duck to leave the view ends the round; the spawner count hits zero as that duck
-        // is created.
-        if(spawnerScript.remainingDucks == 0)
+        // The last duck to leave the view ends the round: none is left to spawn and no other duck
+        // is still in view. A round already over is not ended again.
+        spawnerScript.ducksInView--;
+        if(spawnerScript.remainingDucks == 0 && spawnerScript.ducksInView == 0 && !playerScript.gameFinished)
         {
             playerScript.lastDuckFlownAway.Invoke();
         }

@@ -15,6 +15,10 @@ public class DuckSpawner : MonoBehaviour
     private GameObject duck;
 
     public int remainingDucks;
+    /// <summary>
+    /// Ducks spawned that have not yet left the view or been removed.
+    /// </summary>
+    public int ducksInView;
 
     private float nextSpawnTime;
     private float maxSpawningTime = 3.5f, minSpawningTime = 0.5f;
@@ -62,6 +66,7 @@ public class DuckSpawner : MonoBehaviour
              // Counted only when a duck is actually created, so a missing prefab never uses up the
              // count.
              remainingDucks--;
+             ducksInView++;
         }
     }
 }

@@ -18,8 +18,8 @@ public class DuckTests
 
     static void Start()
     {
-        SceneSharedData.Rand = new System.Random(5);
-        UnityEngine.Random.InitState(5);
+        SceneSharedData.Rand = new System.Random(7);
+        UnityEngine.Random.InitState(7);
         Game.Start(3);
     }
 
@@ -53,6 +53,7 @@ public class DuckTests
                 Assert.Contains(Ducks(s), d => F(d.Split(' ')[1]) < -4);
             }
         }
+        Assert.Empty(Ducks(s));
         Assert.Equal(total, spawns.Count);
         Assert.All(spawns.Skip(1).Zip(spawns), p => Assert.InRange(p.First - p.Second, 0.4f, 3.6f));
         Assert.InRange(time - spawns.Last(), 0, 2.8f);
@@ -102,6 +103,26 @@ public class DuckTests
         Assert.StartsWith("0/", Text(s, "Score"));
         Assert.Equal(eMinigamePlayed.LOST, SceneSharedData.LastMinigameResult);
         Game.Do("wait 2.6");
+        Assert.Equal(2, Game.Scene);
+    }
+
+    [Fact]
+    public void RunningOutOfShotsLosesThoughTheLastDuckFallsAfterwards()
+    {
+        Start();
+        var s = Game.Do("wait 2.1", "click 9 4", "click 9 4", "show");
+        for (int i = 0; i < 600 && (Remaining(s) > 0 || Ducks(s).Count > 1); i++)
+        {
+            if (Ducks(s).Count > 0)
+                Game.Do($"click {Ducks(s)[0]}", "wait 0.55");
+            s = Game.Do("wait 0.1", "show");
+        }
+        s = Game.Do($"click {Ducks(s).Single()}", "click 9 4", "show");
+        Assert.Contains("text=\"You lost\"\n", s);
+        var score = Text(s, "Score").Split('/').Select(int.Parse).ToArray();
+        Assert.True(score[0] >= score[1]);
+        Game.Do("wait 2.6");
+        Assert.Equal(eMinigamePlayed.LOST, SceneSharedData.LastMinigameResult);
         Assert.Equal(2, Game.Scene);
     }
 
