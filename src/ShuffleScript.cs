@@ -89,9 +89,8 @@ public class ShuffleScript : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Checked every frame, so FinishGame(false) runs again on every frame while the time is 0,
-		// starting another WaitFor each time.
-		if (timeLeft <= 0)
+		// Checked every frame; only a game not yet finished is ended, so WaitFor starts once.
+		if (timeLeft <= 0 && !gameFinished)
 		{
 			FinishGame(false);
 		}
@@ -158,7 +157,7 @@ public class ShuffleScript : MonoBehaviour
 			}
 		}
 
-		if (CheckIfCorrect())
+		if (!gameFinished && CheckIfCorrect())
 			FinishGame(true);
 
 	}

@@ -250,8 +250,7 @@ public class TDMaster : MonoBehaviour
                 break;
 
             case eTDMasterState.FADEOUT:
-                // Runs each frame while in FADEOUT, so FinishGame starts a coroutine on every
-                // frame.
+                // Runs each frame while in FADEOUT; FinishGame starts the ending only once.
                 FinishGame();
                 break;
 
@@ -259,8 +258,13 @@ public class TDMaster : MonoBehaviour
         
     }
 
+    private bool finishedAlready;
     private void FinishGame()
     {
+        if (finishedAlready) return;
+
+        finishedAlready = true;
+
         bgMusic.DOFade(0, 2f);
         StartCoroutine(KillTheFUCKINGGAME());
     }

@@ -31,5 +31,8 @@ public static class Game
         Assert.Equal(2, Scene);
     }
 
+    /// <summary>The volume of the scene's background music.</summary>
+    public static float MusicVolume => UnityEngine.GameObject.Find("Music").GetComponent<UnityEngine.AudioSource>().volume;
+
     public static int Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
 }

@@ -61,6 +61,7 @@ public class PuzzleTests
         var shown = Game.Do("wait 2", "show");
         Assert.Contains("YouWonText 0.00 -0.50 text=\"Picture complete\"\n", shown);
         Assert.Contains("YouLostText 0.00 -0.50 text=\"Time is up\" hidden", shown);
+        Assert.Equal(0, Game.MusicVolume);
         Game.ReturnsToTheBoss(eMinigamePlayed.WON, "1.3");
     }
 
@@ -72,7 +73,9 @@ public class PuzzleTests
         Assert.Contains("text=\"0\"", shown);
         Assert.Contains("YouLostText 0.00 -0.50 text=\"Time is up\"\n", shown);
         Assert.Contains("YouWonText 0.00 -0.50 text=\"Picture complete\" hidden", shown);
-        Game.ReturnsToTheBoss(eMinigamePlayed.LOST, "1.3");
+        Game.Do("wait 1.2");
+        Assert.Equal(0, Game.MusicVolume);
+        Game.ReturnsToTheBoss(eMinigamePlayed.LOST, "0.1");
     }
 
     [Fact]

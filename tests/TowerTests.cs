@@ -21,14 +21,16 @@ public class TowerTests
     /// <summary>Waits for the round's result, checks what shows, then the fade back to scene 2.</summary>
     static void Finish(eMinigamePlayed result, string shownText, string hiddenText)
     {
-        for (int i = 0; i < 60 && SceneSharedData.LastMinigameResult == eMinigamePlayed.UNPLAYED; i++)
-            Game.Do("wait 0.5");
+        for (int i = 0; i < 300 && SceneSharedData.LastMinigameResult == eMinigamePlayed.UNPLAYED; i++)
+            Game.Do("wait 0.1");
         Assert.Equal(result, SceneSharedData.LastMinigameResult);
         var shown = Game.Do("wait 1.5", "show");
         Assert.DoesNotContain("hidden", Lines(shown, shownText)[0]);
         Assert.EndsWith("hidden", Lines(shown, hiddenText)[0]);
+        Game.Do("wait 1.6");
+        Assert.Equal(0, Game.MusicVolume);
         Assert.Equal(5, Game.Scene);
-        Game.Do("wait 2.5");
+        Game.Do("wait 0.9");
         Assert.Equal(2, Game.Scene);
     }
 
