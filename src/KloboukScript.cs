@@ -53,11 +53,12 @@ public class KloboukScript : MonoBehaviour, IBulletBase
     }
 
     /// <summary>
-    /// A hit turns the hat back from where it is, but t carries over, so the return can be shorter.
+    /// A hit turns the hat back from where it is, and the return leg starts from there.
     /// </summary>
     public void BulletHit()
     {
         fliesBack = true;
         desPosition = transform.position;
+        t = 0f;
     }
 }

@@ -36,8 +36,12 @@ public class SpotScript : MonoBehaviour
         if (collider.GetType() == typeof(PolygonCollider2D) && collider.gameObject.layer == 10)
         {
             isEmptyCounter--;
-            // Leaving clears the snap even if another spot also set it.
-            collider.GetComponent<TowerBase>().OnDropSnap = null;
+            // Leaving clears the snap only if this spot set it, not one another spot set.
+            TowerBase tower = collider.GetComponent<TowerBase>();
+            if (tower.OnDropSnap.Equals(transform.position))
+            {
+                tower.OnDropSnap = null;
+            }
         }
     }
 }

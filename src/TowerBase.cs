@@ -153,6 +153,12 @@ public abstract class TowerBase : MonoBehaviour
                     }
                 }
             }
+
+            // Over empty space nothing is hit, so the loop above cannot hide the hint.
+            if (rays.Length == 0 && rangeHintToggled)
+            {
+                ToggleRangeHint(false);
+            }
         }
         else
         {
