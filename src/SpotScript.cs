@@ -36,7 +36,7 @@ public class SpotScript : MonoBehaviour
         if (collider.GetType() == typeof(PolygonCollider2D) && collider.gameObject.layer == 10)
         {
             isEmptyCounter--;
-            // Leaving clears the snap only if this spot set it, not one another spot set.
+            // Leaving clears the snap only when it is this spot's; a snap another spot set stays.
             TowerBase tower = collider.GetComponent<TowerBase>();
             if (tower.OnDropSnap.Equals(transform.position))
             {
