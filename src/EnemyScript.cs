@@ -30,7 +30,7 @@ public class EnemyScript : MonoBehaviour
         circleCollider = GetComponent<CircleCollider2D>();
         spriteRenderer = GetComponent<SpriteRenderer>();
 
-        transform.position = master.AllPaths.GetNonretardedPositionFromSpline(master.CurrentSplineIndex, 0);
+        transform.position = master.AllPaths.GetWorldPositionFromSpline(master.CurrentSplineIndex, 0);
     }
 
     // Update is called once per frame
@@ -51,7 +51,7 @@ public class EnemyScript : MonoBehaviour
             master.Killed();
 
 
-        transform.position = master.AllPaths.GetNonretardedPositionFromSpline(master.CurrentSplineIndex, t / EnemyWalkthroughDuration);
+        transform.position = master.AllPaths.GetWorldPositionFromSpline(master.CurrentSplineIndex, t / EnemyWalkthroughDuration);
 
         // Points the sprite along the step taken since the last frame; the (-1,1,0) axis is the
         // sprite's own facing.

@@ -8,11 +8,11 @@ public static class Extensions
     /// <summary>
     /// Spline positions are local to the container, so the container's world position is added.
     /// </summary>
-    public static Vector3 GetNonretardedPositionFromSpline(this GameObject SplineContainerObject, int splineIndex, float t)
+    public static Vector3 GetWorldPositionFromSpline(this GameObject SplineContainerObject, int splineIndex, float t)
     {
-        Unity.Mathematics.float3 fun = SplineUtility.EvaluatePosition(SplineContainerObject.GetComponent<SplineContainer>()[splineIndex], t);
+        Unity.Mathematics.float3 localPosition = SplineUtility.EvaluatePosition(SplineContainerObject.GetComponent<SplineContainer>()[splineIndex], t);
 
-        return new Vector3(fun.x, fun.y, fun.z) + SplineContainerObject.transform.position;
+        return new Vector3(localPosition.x, localPosition.y, localPosition.z) + SplineContainerObject.transform.position;
     }
 
     /// <summary>
