@@ -41,7 +41,7 @@ public class EnemyScript : MonoBehaviour
         if (lifeCount <= 0 && !hasDied)
         {
             hasDied = true;
-            DieASkibidiWarriorsDeath();
+            Die();
         }
 
         t += Time.deltaTime;
@@ -71,7 +71,7 @@ public class EnemyScript : MonoBehaviour
     }
 
     
-    private void DieASkibidiWarriorsDeath()
+    private void Die()
     {
         // Turning off the collider stops further hits while the enemy fades out.
         circleCollider.enabled = false;
