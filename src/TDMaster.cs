@@ -266,16 +266,14 @@ public class TDMaster : MonoBehaviour
         finishedAlready = true;
 
         bgMusic.DOFade(0, 2f);
-        StartCoroutine(KillTheFUCKINGGAME());
+        StartCoroutine(ShowResultAndReturn());
     }
 
     public AudioSource bgMusic;
 
-    private IEnumerator KillTheFUCKINGGAME()
+    private IEnumerator ShowResultAndReturn()
     {
-        float wait_time = 0f;
-
-        yield return new WaitForSeconds(wait_time);
+        yield return new WaitForSeconds(0f);
 
         GameOverImage.DOFade(0.8f, SceneSharedData.GameOverFadeDuration);
         GameOverStuff.DOFade(1f, SceneSharedData.GameOverFadeDuration);
