@@ -26,13 +26,13 @@ public class GnomeScript : TowerBase
             return;
         }
 
-        GameObject mrChomper = Instantiate(bulletPrefab);
+        GameObject hat = Instantiate(bulletPrefab);
 
-        mrChomper.transform.parent = bulletParent;
-        mrChomper.transform.position = transform.position;
+        hat.transform.parent = bulletParent;
+        hat.transform.position = transform.position;
 
-        mrChomper.GetComponent<KloboukScript>().desPosition = at.transform.position;
-        mrChomper.GetComponent<KloboukScript>().gnomeScript = this;
-        mrChomper.GetComponent<KloboukScript>().timeToFly = BulletTimeToFly;
+        hat.GetComponent<KloboukScript>().desPosition = at.transform.position;
+        hat.GetComponent<KloboukScript>().gnomeScript = this;
+        hat.GetComponent<KloboukScript>().timeToFly = BulletTimeToFly;
     }
 }
