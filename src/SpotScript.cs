@@ -5,7 +5,7 @@ public class SpotScript : MonoBehaviour
     /// <summary>
     /// Counts towers overlapping the spot; only the first gets the snap position.
     /// </summary>
-    int isEmptyCounter = 0;
+    int towerCount = 0;
     // Start is called before the first frame update
     void Start()
     {
@@ -23,11 +23,11 @@ public class SpotScript : MonoBehaviour
         // Only the tower's drag polygon on layer 10 counts, not its range collider.
         if (collider.GetType() == typeof(PolygonCollider2D) && collider.gameObject.layer == 10)
         {
-            if (isEmptyCounter == 0)
+            if (towerCount == 0)
             {
                 collider.GetComponent<TowerBase>().OnDropSnap = transform.position;
             }
-            isEmptyCounter++;
+            towerCount++;
         }
     }
 
@@ -35,7 +35,7 @@ public class SpotScript : MonoBehaviour
     {
         if (collider.GetType() == typeof(PolygonCollider2D) && collider.gameObject.layer == 10)
         {
-            isEmptyCounter--;
+            towerCount--;
             // Leaving clears the snap only when it is this spot's; a snap another spot set stays.
             TowerBase tower = collider.GetComponent<TowerBase>();
             if (tower.OnDropSnap.Equals(transform.position))
