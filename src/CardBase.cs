@@ -33,25 +33,25 @@ public abstract class CardBase : MonoBehaviour, IPointerEnterHandler, IPointerEx
 
         for (int i = 0; i < SceneSharedData.CardsInHand.Count; i++)
         {
-            var a = SceneSharedData.CardsInHand[i];
+            var handCard = SceneSharedData.CardsInHand[i];
 
             // Hand entries with Damage -1 are buffs and Damage 0 or more are dimension cards, so
             // each card type skips the other.
-            if (this is DimensionCard && a.Damage == -1)
+            if (this is DimensionCard && handCard.Damage == -1)
                 continue;
-            if (this is BuffCard && a.Damage >= 0)
+            if (this is BuffCard && handCard.Damage >= 0)
                 continue;
 
-            var b = a.Prefab.GetComponent<CardBase>();
+            var prefabCard = handCard.Prefab.GetComponent<CardBase>();
 
             // A dimension card matches on scene and damage, a buff card on buff type.
             if ((this is DimensionCard && 
-                testprint((b as DimensionCard).SceneIndex, (this as DimensionCard).SceneIndex) && 
-                testprint(a.Damage, (this as DimensionCard).Damage)) 
+                testprint((prefabCard as DimensionCard).SceneIndex, (this as DimensionCard).SceneIndex) && 
+                testprint(handCard.Damage, (this as DimensionCard).Damage)) 
 
                 || (
                 this is BuffCard &&
-                (b as BuffCard).Type == (this as BuffCard).Type)
+                (prefabCard as BuffCard).Type == (this as BuffCard).Type)
                 )
             {
                 print("removing");
