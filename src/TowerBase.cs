@@ -59,9 +59,9 @@ public abstract class TowerBase : MonoBehaviour
         // combat.
         if(OnDropSnap == null)
         {
-            foreach (Collider2D a in GetComponents<Collider2D>())
+            foreach (Collider2D collider in GetComponents<Collider2D>())
             {
-                a.enabled = false;
+                collider.enabled = false;
             }
             foreach (SpriteRenderer s in GetSpriteRenderer())
             {
