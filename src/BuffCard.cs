@@ -37,15 +37,15 @@ public class BuffCard : CardBase
         switch(Type)
         {
             case eBuffType.TIME:
-                // Raises the buff state by one; casting has no upper bound, so repeated buffs can
-                // exceed the defined enum values.
-                SceneSharedData.TimeBuff = (eBuffState)((int)SceneSharedData.TimeBuff + 1);
+                // Raises the buff state by one; nothing bounds it, so repeated buffs can exceed the
+                // defined enum values.
+                SceneSharedData.TimeBuff++;
                 break;
             case eBuffType.DAMAGE:
-                SceneSharedData.DamageBuff = (eBuffState)((int)SceneSharedData.DamageBuff + 1);
+                SceneSharedData.DamageBuff++;
                 break;
             case eBuffType.SPEED:
-                SceneSharedData.SpeedBuff = (eBuffState)((int)SceneSharedData.SpeedBuff + 1);
+                SceneSharedData.SpeedBuff++;
                 break;
             default:
                 break;
