@@ -143,11 +143,11 @@ public class MainSceneScript : MonoBehaviour
     {
         DialogShown = true;
         demonDialog.Play();
-        if ((int)SceneSharedData.TimeBuff > 0)
+        if (SceneSharedData.TimeBuff > eBuffState.NONE)
             StartCoroutine(ShowDialogInternal(0));
-        if ((int)SceneSharedData.DamageBuff > 0)
+        if (SceneSharedData.DamageBuff > eBuffState.NONE)
             StartCoroutine(ShowDialogInternal(1));
-        if ((int)SceneSharedData.SpeedBuff > 0)
+        if (SceneSharedData.SpeedBuff > eBuffState.NONE)
             StartCoroutine(ShowDialogInternal(2));
     }
     
