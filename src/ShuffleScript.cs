@@ -77,7 +77,7 @@ public class ShuffleScript : MonoBehaviour
 		}
 		// Sorting by random keys makes a permutation of the 9 tiles. It can come out already
 		// solved, which ends the game on the first frame.
-		var shuffledInt = Enumerable.Range(0, 9)
+		var shuffledInt = Enumerable.Range(0, numberOfSpritesInImage)
 			.OrderBy(x => SceneSharedData.Rand.Next()).ToArray();
 		for (int i = 0; i < spriteRenderers.Length; i++)
 		{
