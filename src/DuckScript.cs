@@ -51,7 +51,7 @@ public class DuckScript : MonoBehaviour
         xVel = Random.Range(xMinVel, xMaxVel);
         // The buffed delta is subtracted, so a higher SpeedBuff lowers the vertical speed; e.g.
         // level 2 gives 0.05 off a 0.075 to 0.125 range.
-        yVel = Random.Range(yMinVel, yMaxVel) + -buffingDelta;
+        yVel = Random.Range(yMinVel, yMaxVel) - buffingDelta;
     }
 
     // Update is called once per frame
