@@ -22,18 +22,17 @@ public class PlayScript : MonoBehaviour, IPointerClickHandler
     {
         // Enables the image first, because FadeIn turns it off at the end.
         FadeImage.enabled = true;
-        FadeImage.DOFade(1, .5f);
-        yield return new WaitForSeconds(.5f);
-        // The fade and wait both last 0.5 seconds, so the screen is fully dark before scene 1
-        // loads.
+        FadeImage.DOFade(1, SceneSharedData.ScreenTransitionFadeDuration);
+        yield return new WaitForSeconds(SceneSharedData.ScreenTransitionFadeDuration);
+        // The fade and wait are equally long, so the screen is fully dark before scene 1 loads.
         SceneManager.LoadScene(sceneBuildIndex: 1);
 
     }
 
     IEnumerator FadeIn()
     {
-        FadeImage.DOFade(0, .5f);
-        yield return new WaitForSeconds(.5f);
+        FadeImage.DOFade(0, SceneSharedData.ScreenTransitionFadeDuration);
+        yield return new WaitForSeconds(SceneSharedData.ScreenTransitionFadeDuration);
         FadeImage.enabled = false;
     }
 

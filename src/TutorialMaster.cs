@@ -42,13 +42,13 @@ public class TutorialMaster : MonoBehaviour, IPointerClickHandler
     {
         FadeImage.enabled = true;
         operable = false;
-        FadeImage.DOFade(1, 0.5f);
-        yield return new WaitForSeconds(0.5f);
+        FadeImage.DOFade(1, SceneSharedData.ScreenTransitionFadeDuration);
+        yield return new WaitForSeconds(SceneSharedData.ScreenTransitionFadeDuration);
 
         MainImage.sprite = GetNextSprite();
 
-        FadeImage.DOFade(0, 0.5f);
-        yield return new WaitForSeconds(0.5f);
+        FadeImage.DOFade(0, SceneSharedData.ScreenTransitionFadeDuration);
+        yield return new WaitForSeconds(SceneSharedData.ScreenTransitionFadeDuration);
         FadeImage.enabled = false;
 
         operable = true;
@@ -56,8 +56,8 @@ public class TutorialMaster : MonoBehaviour, IPointerClickHandler
 
     IEnumerator FadeIn()
     {
-        FadeImage.DOFade(0, 0.5f);
-        yield return new WaitForSeconds(0.5f);
+        FadeImage.DOFade(0, SceneSharedData.ScreenTransitionFadeDuration);
+        yield return new WaitForSeconds(SceneSharedData.ScreenTransitionFadeDuration);
         FadeImage.enabled = false;
 
         operable = true;
@@ -66,8 +66,8 @@ public class TutorialMaster : MonoBehaviour, IPointerClickHandler
     IEnumerator FadeOutGoNextScene()
     {
         FadeImage.enabled = true;
-        FadeImage.DOFade(1, 0.5f);
-        yield return new WaitForSeconds(0.5f);
+        FadeImage.DOFade(1, SceneSharedData.ScreenTransitionFadeDuration);
+        yield return new WaitForSeconds(SceneSharedData.ScreenTransitionFadeDuration);
 
         SceneManager.LoadScene(2);
     }
