@@ -6,7 +6,7 @@ using UnityEngine;
 public static class SceneSharedData
 {
     /// <summary>
-    /// Scene index after which the single-image scene is shown, with the sprite it displays.
+    /// Scene index the single-image scene loads after its click, with the sprite it displays.
     /// </summary>
     public static int SingleImageSceneAfterIndex;
     public static Sprite SingleImageSceneSprite;
@@ -15,8 +15,8 @@ public static class SceneSharedData
     public static readonly float GameOverFadeDuration = 1f;
 
     /// <summary>
-    /// Read after the minigame scene unloads; TDMaster sets it to WON or LOST before loading scene
-    /// 2.
+    /// Read after the minigame scene unloads; each minigame sets it to WON or LOST before loading
+    /// scene 2.
     /// </summary>
     public static eMinigamePlayed LastMinigameResult = eMinigamePlayed.UNPLAYED;
     public static int MinigameDamage = 0;
